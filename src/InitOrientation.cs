@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class InitOrientation : MonoBehaviour {
+
+	public Vector3 InitEulerOrientation;	//Slot of the thumbnail in the grid
+}
