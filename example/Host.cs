@@ -250,6 +250,8 @@ public class Host
 		Cardboard cardboard = GameObject.Find("CardboardMain").GetComponent<Cardboard>();
 		string cameras = string.Join(", ", GameObject.Find("Head").GetComponentsInChildren<Camera>().Where(c => c.enabled).Select(c => c.name));
 		s.AppendLine("cameras: " + cameras + "; VR mode " + (cardboard.VRModeEnabled ? "on" : "off") + "; distortion " + (cardboard.DistortionCorrection ? "on" : "off"));
+		s.AppendLine("head: yaw " + cameraControl.transform.localEulerAngles.y + ", roll " + cameraControl.transform.localEulerAngles.z
+			+ "; menu yaw " + GameObject.Find("MainMenu").transform.localEulerAngles.y);
 		s.AppendLine("intro: " + (GameObject.Find("GUIHowToUse").guiTexture.enabled ? "shown" : "hidden"));
 		foreach (Text text in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => t.enabled))
 			s.AppendLine("text " + text.name + (text.transform.parent == null ? "" : " in " + text.transform.parent.name) + ": " + text.text);
