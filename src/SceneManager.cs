@@ -442,7 +442,7 @@ public class SceneManager : MonoBehaviour
 				HomeButtonVisibility(true);
 
 				//Then And Only then Load the Panorama 
-				StartCoroutine("ApplyPanoramaToSpheresFromMenu");
+				StartCoroutine("ApplyPanoramaToSpheres");
 			}
 			
 			//Reset right hit

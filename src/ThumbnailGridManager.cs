@@ -119,7 +119,7 @@ public class ThumbnailGridManager : MonoBehaviour {
 					
 					mHotelGroup = new GameObject("Hotel_In_"+mCountryName+"_Group_"+DisplayedGroupNumber);
 					mHotelListInCountry.Add(mHotelGroup);
-					mHotelGroup.transform.parent = this.transform;
+					mHotelGroup.transform.parent = mThumbnailGridFather.transform;
 					mHotelGroup.transform.localPosition = Vector3.zero;
 					mHotelGroup.transform.localScale = Vector3.one;
 				}
