@@ -18,6 +18,17 @@ namespace UnityEngine
 		internal bool destroyed;
 		public virtual string name { get { return mName; } set { mName = value; } }
 
+		// As in the engine, a destroyed object compares equal to null.
+		public static bool operator ==(Object a, Object b)
+		{
+			bool aNull = (object)a == null || a.destroyed, bNull = (object)b == null || b.destroyed;
+			return aNull || bNull ? aNull && bNull : ReferenceEquals(a, b);
+		}
+
+		public static bool operator !=(Object a, Object b) { return !(a == b); }
+		public override bool Equals(object other) { return ReferenceEquals(this, other); }
+		public override int GetHashCode() { return base.GetHashCode(); }
+
 		public static void Destroy(Object obj)
 		{
 			if (obj == null) return;

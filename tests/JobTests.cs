@@ -110,10 +110,10 @@ public class JobTests
 			app.Run(OpenLilas);
 			Assert.DoesNotContain("info shown", app.Run("look p1", "look", "screen"));
 			Assert.Contains("hotspot p1: thumbnail 16x16, info shown", app.Run("look p1", "screen"));
-			string screen = app.Run("magnet", "wait 5", "screen");
+			string screen = app.Run("magnet", "look", "wait 5", "screen");
 			Assert.Equal(SceneManager.SceneStatus.Pano, App.Status);
 			Assert.Equal("Panorama_p1", App.Get<PanoramaManager>("[PanoramaManager]").mCurrentPanorameToDisplay.name);
-			Assert.Contains("Sphere1: _Texture1 128x64, _Texture2 128x64, blend 1\n", screen);
+			Assert.Contains("Sphere1: _Texture1 none, _Texture2 128x64, blend 1\n", screen);
 			Assert.Contains("hotspot p2: thumbnail 16x16", screen);
 			Assert.Contains("hotspot p3: thumbnail 16x16", screen);
 			Assert.DoesNotContain("hotspot p1", screen);
