@@ -393,8 +393,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 forward { get { return Apply(WorldRotation(), new Vector3(0, 0, 1)); } }
-
 		// Turns the object so that its forward axis points at the target, its up axis toward worldUp.
 		public void LookAt(Transform target, Vector3 worldUp)
 		{
@@ -470,7 +468,7 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get { return 0.02f; } }
 	}
 
-	public enum SleepTimeout { NeverSleep = -1, SystemSetting = -2 }
+	public enum SleepTimeout { NeverSleep = -1 }
 
 	public static class Screen
 	{
@@ -579,9 +577,9 @@ namespace UnityEngine
 		public int width, height;
 	}
 
-	public enum TextureFormat { RGB24, RGBA32, ETC2_RGB4 }
-	public enum TextureWrapMode { Repeat, Clamp }
-	public enum FilterMode { Point, Bilinear }
+	public enum TextureFormat { RGB24, ETC2_RGB4 }
+	public enum TextureWrapMode { Clamp }
+	public enum FilterMode { Bilinear }
 
 	public class Texture2D : Texture
 	{
