@@ -41,7 +41,7 @@ public sealed class App : IDisposable
 		Host = new Host(Content, Data, port);
 	}
 
-	static string Temp()
+	public static string Temp()
 	{
 		string path = Path.Combine(Path.GetTempPath(), "panorama-tests-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(path);

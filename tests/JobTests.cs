@@ -162,7 +162,7 @@ public class JobTests
 	[Fact]
 	public void StartWhileOfflineShowsTheGridFromTheSavedCopies()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "panorama-tests-" + Guid.NewGuid().ToString("N"));
+		string data = App.Temp();
 		try
 		{
 			using (App app = new App(null, data)) app.Run(Menu);
@@ -179,7 +179,7 @@ public class JobTests
 	[Fact]
 	public void AChangedPanoramaVersionDownloadsItsTilesAgain()
 	{
-		string data = Path.Combine(Path.GetTempPath(), "panorama-tests-" + Guid.NewGuid().ToString("N"));
+		string data = App.Temp();
 		try
 		{
 			using (App app = new App(null, data))
