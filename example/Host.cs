@@ -210,6 +210,8 @@ public class Host
 				PlayerLoop.Click(xy.Length == 2 ? new Vector2(Number(xy[0]), Number(xy[1])) : new Vector2(Screen.width / 2f, Screen.height / 2f));
 				break;
 			case "magnet": GameObject.Find("[SceneManager]").SendMessage("GetTriggerEvent"); break;
+			case "insert": GameObject.Find("[SceneManager]").SendMessage("onInsertedIntoCardboard"); break;
+			case "remove": GameObject.Find("[SceneManager]").SendMessage("onRemovedFromCardboard"); break;
 			case "tilt": cameraControl.transform.localEulerAngles.z = Number(argument); break;
 			case "turn": cameraControl.transform.localEulerAngles.y = Number(argument); break;
 			case "wait": PlayerLoop.RunSeconds(Number(argument)); return "";

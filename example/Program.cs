@@ -13,7 +13,6 @@ public static class Program
 		int port = args.Length > 1 ? int.Parse(args[1]) : 8080;
 		string dataFolder = args.Length > 2 ? args[2] : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "HotelPanoramas");
 		Host host = new Host(repository, dataFolder, port);
-		PlayerLoop.RunFrame();
 		string line;
 		while (!PlayerLoop.hasQuit && (line = Console.ReadLine()) != null)
 		{

@@ -20,6 +20,7 @@ public sealed class App : IDisposable
 	public readonly StringWriter Log = new StringWriter();
 	readonly TextWriter console = Console.Out;
 	readonly bool ownsData;
+	readonly int port;
 
 	public App(Action<string> prepare = null, string data = null)
 	{
@@ -35,7 +36,7 @@ public sealed class App : IDisposable
 		Data = data ?? Temp();
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();
-		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		port = ((IPEndPoint)probe.LocalEndpoint).Port;
 		probe.Stop();
 		Console.SetOut(Log);
 		Host = new Host(Content, Data, port);
@@ -51,6 +52,18 @@ public sealed class App : IDisposable
 	public string Run(params string[] lines)
 	{
 		return string.Concat(lines.Select(Host.Run));
+	}
+
+	// Starts the program again through Program.Main, with these lines on its standard input; returns what it prints.
+	public string Main(params string[] lines)
+	{
+		Host.server.Stop();
+		int start = Log.GetStringBuilder().Length;
+		TextReader input = Console.In;
+		Console.SetIn(new StringReader(string.Join("\n", lines)));
+		try { Program.Main(new[] { Content, port.ToString(), Data }); }
+		finally { Console.SetIn(input); }
+		return Log.ToString().Substring(start);
 	}
 
 	public int Count(string logLine)

@@ -79,6 +79,9 @@ public class JobTests
 			screen = app.Run("wait 0.6", "magnet", "screen");
 			Assert.Contains("cameras: Main Camera Left, Main Camera Right; VR mode on; distortion on", screen);
 			Assert.Contains("text WithoutCardboardText in MainMenuObject: WITHOUT CARDBOARD", screen);
+			app.Run("insert", "remove");
+			Assert.Equal(1, app.Count("[SceneManager][onInsertedIntoCardboard]"));
+			Assert.Equal(1, app.Count("[SceneManager][onRemovedFromCardboard]"));
 		}
 	}
 
@@ -168,7 +171,7 @@ public class JobTests
 			using (App app = new App(null, data)) app.Run(Menu);
 			using (App app = new App(null, data))
 			{
-				string screen = app.Run("offline", Menu, "screen");
+				string screen = app.Main("offline", Menu, "screen");
 				Assert.Contains("thumbnails: Thumbnail_Les Lilas, Thumbnail_Le Phare", screen);
 				Assert.Contains("no-connection message: hidden", screen);
 			}
