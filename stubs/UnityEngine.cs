@@ -34,7 +34,7 @@ namespace UnityEngine
 			if (obj == null) return;
 			obj.destroyed = true;
 			GameObject go = obj as GameObject;
-			if (go != null) go.Remove();
+			if ((object)go != null) go.Remove();
 		}
 
 		// Components of that type on active objects, in the order they were made.
