@@ -50,7 +50,8 @@ public class PanoramaManager : MonoBehaviour
 
     /// <summary>
     /// Holds only hotspots whose thumbnail loaded; hotspots whose thumbnail fails or is missing
-    /// offline are never added here, so DestroyHotspots does not remove them.
+    /// offline are never added here, so DestroyHotspots removes every hotspot under
+    /// All_Hotspots_Father instead.
     /// </summary>
     private List<GameObject> mHotspots;
     private Text mLoadingInProgress;
@@ -87,9 +88,9 @@ public class PanoramaManager : MonoBehaviour
     {
         if (mHotspots!=null)
         { 
-        foreach (GameObject item in mHotspots)
+        foreach (Transform item in mSceneManager.All_Hotspots_Father.transform)
         {
-            GameObject.Destroy(item);
+            GameObject.Destroy(item.gameObject);
         }
     }
     }
@@ -213,9 +214,8 @@ public class PanoramaManager : MonoBehaviour
         else
         {
             // Appending a query value makes the URL differ from the cached one so a fresh copy is
-            // fetched; the value is Time.fixedDeltaTime, which stays the same between calls unless
-            // the fixed timestep changes.
-            panoJsonWebRequest = new WWW(panoramaUrl + "?"+ Time.fixedDeltaTime);
+            // fetched; the value is Time.time, which differs between calls.
+            panoJsonWebRequest = new WWW(panoramaUrl + "?"+ Time.time);
         }
 
         yield return panoJsonWebRequest;
@@ -336,7 +336,7 @@ public class PanoramaManager : MonoBehaviour
         }
         else
         {
-            panoJsonWebRequest = new WWW(panoramaUrl + "?" + Time.fixedDeltaTime);
+            panoJsonWebRequest = new WWW(panoramaUrl + "?" + Time.time);
         }
 
         yield return panoJsonWebRequest;
@@ -379,6 +379,8 @@ public class PanoramaManager : MonoBehaviour
         catch
         {
             Debug.Log("GetPanoramaCo json error : ");
+            StartCoroutine(mSceneManager.HideMessageInternetAfter10());
+            mSceneManager.BackToMenu();
 
         }
 
@@ -552,6 +554,11 @@ public class PanoramaManager : MonoBehaviour
         if (www.error != null)
         {
             Debug.Log("Error downloading Pano Picture at URL " + BaseUrl + PanoPartPath);
+            // Without this tile the panorama never gets ready: the other loads stop and, as when
+            // the JSON fails, the menu comes back with the message.
+            this.StopAllCoroutines();
+            StartCoroutine(mSceneManager.HideMessageInternetAfter10());
+            mSceneManager.BackToMenu();
         }
         else
         {

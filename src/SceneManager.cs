@@ -288,6 +288,9 @@ public class SceneManager : MonoBehaviour
 	//**********************************************
 	public void BackToMenu()
 	{		
+		// A panorama still being applied would otherwise blend back in over the menu.
+		StopCoroutine("ApplyPanoramaToSpheres");
+		StopCoroutine("ApplyPanoramaToSpheresFromSphere");
 		MenuVisibility(true);
 		HomeButtonVisibility(false);
 
@@ -303,8 +306,8 @@ public class SceneManager : MonoBehaviour
 		mSphere.GetComponent<SwitchToNextPano>().PanoToMenu();	
 
 		HideAllHotspots();
-		UnloadHotelPanoTextures();
-		// Keeps the status at None until the blend value is back at exactly 0.
+		// Keeps the status at None until the blend value is back at exactly 0, then frees the
+		// panorama's textures.
 		StartCoroutine("WaitForEndTransitionMenu");		//Wait for end transition
 		Handheld.Vibrate();
 	}
@@ -526,8 +529,8 @@ public class SceneManager : MonoBehaviour
 	{
 		currentStatus = SceneStatus.None;
 		yield return new WaitForSeconds(1f);
-		// The exact comparison works because SmoothStep clamps its time, so a blend that starts
-		// from 0 ends on exactly 1.
+		// The exact comparison works because SmoothStep clamps its time, so a blend ends on
+		// exactly 1.
 		while(mSphere.GetComponent<SwitchToNextPano>().value != 1)
 		{		
 			yield return null;
@@ -545,6 +548,7 @@ public class SceneManager : MonoBehaviour
 			yield return null;
 		}
 		
+		UnloadHotelPanoTextures();
 		currentStatus = SceneStatus.Menu;
 	}
 
@@ -694,8 +698,8 @@ public class SceneManager : MonoBehaviour
 			}
 
 			yield return new WaitForSeconds(0.01f);
-			// changeToPano only starts from exactly 0, so this second call has an effect only if
-			// value is back at 0.
+			// changeToPano does nothing at 1, so this second call has an effect only if value has
+			// moved off 1.
 			mSphere.GetComponent<SwitchToNextPano>().MenuToPano();
 			StartCoroutine("WaitForEndTransitionPano");		//Wait for end transition	
 

@@ -58,18 +58,18 @@ public class SwitchToNextPano : MonoBehaviour
 	{		
 		Debug.Log("ChangeToPano");
 		startTime = Time.time;
+		float startValue = value;
 		
-		// Starts only from exactly 0; called mid-fade, it leaves value where the stopped fade left
-		// it.
-		if(value == 0.0f)
+		// Called mid-fade, it goes on from where the stopped fade left value.
+		if(value < 1.0f)
 		{
 			while(value < 1.0f)
 			{									
 				//Do a smooth blend over the duration time of the shader: sphere->_Blend = 0->1			
 				float t = (Time.time - startTime) / duration;
 				// SmoothStep clamps t, so the loop ends on exactly 1. With duration 1, 0.25 s in
-				// gives about 0.156.
-				value =  Mathf.SmoothStep(0.0f,1.0f,t);	
+				// from 0 gives about 0.156.
+				value =  Mathf.SmoothStep(startValue,1.0f,t);	
 												
 				yield return 0;
 			}
@@ -81,15 +81,16 @@ public class SwitchToNextPano : MonoBehaviour
 	{		
 		Debug.Log("changeToMenu");
 		startTime = Time.time;
+		float startValue = value;
 		
-		// Starts only from exactly 1, the mirror of changeToPano.
-		if(value == 1.0f)
+		// The mirror of changeToPano: it goes on from where value stands.
+		if(value > 0.0f)
 		{
 			while(value > 0.0f)
 			{									
 				//Do a smooth blend over the duration time of the shader: sphere->_Blend = 1->0		
 				float t = (Time.time - startTime) / duration;
-				value =  Mathf.SmoothStep(1.0f,0.0f,t);		
+				value =  Mathf.SmoothStep(startValue,0.0f,t);		
 				
 				yield return 0;
 			}

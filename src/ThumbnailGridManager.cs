@@ -335,10 +335,11 @@ public class ThumbnailGridManager : MonoBehaviour {
 		GimbalCubeUtils.setVisible(mHotelThumbnailGroupList[currentCountryDisplayedId].GroupOfThumbnails[currentCountryGroupDisplayedId],true,true,false,false,false);
 		
 		// The old page is hidden only after a second delay, so its exit animation can finish. The
-		// old ids were captured before the indices moved.
+		// old ids were captured before the indices moved; a page shown again by then stays.
 		yield return new WaitForSeconds (0.5f);
 
-		GimbalCubeUtils.setVisible(mHotelThumbnailGroupList[oldCountryDisplayedId].GroupOfThumbnails[oldCountryGroupDisplayedId],false,true,false,false,false);
+		if(oldCountryDisplayedId != currentCountryDisplayedId || oldCountryGroupDisplayedId != currentCountryGroupDisplayedId)
+			GimbalCubeUtils.setVisible(mHotelThumbnailGroupList[oldCountryDisplayedId].GroupOfThumbnails[oldCountryGroupDisplayedId],false,true,false,false,false);
 
 	}
 
@@ -383,7 +384,8 @@ public class ThumbnailGridManager : MonoBehaviour {
 		
 		yield return new WaitForSeconds (0.5f);
 
-		GimbalCubeUtils.setVisible(mHotelThumbnailGroupList[oldCountryDisplayedId].GroupOfThumbnails[oldCountryGroupDisplayedId],false,true,false,false,false);
+		if(oldCountryDisplayedId != currentCountryDisplayedId || oldCountryGroupDisplayedId != currentCountryGroupDisplayedId)
+			GimbalCubeUtils.setVisible(mHotelThumbnailGroupList[oldCountryDisplayedId].GroupOfThumbnails[oldCountryGroupDisplayedId],false,true,false,false,false);
 		
 	}
 

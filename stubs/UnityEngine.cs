@@ -465,7 +465,6 @@ namespace UnityEngine
 	{
 		public static float time { get; internal set; }
 		public static float deltaTime { get { return PlayerLoop.FrameTime; } }
-		public static float fixedDeltaTime { get { return 0.02f; } }
 	}
 
 	public enum SleepTimeout { NeverSleep = -1 }

@@ -140,6 +140,12 @@ public class JobTests
 			Assert.Equal(SceneManager.SceneStatus.Pano, App.Status);
 			app.Run("tilt 90", "wait 1.5");
 			Assert.Equal(SceneManager.SceneStatus.Menu, App.Status);
+			// Home as soon as a hotspot's panorama is up, while its loading coroutine still runs.
+			app.Run("tilt 0", "wait 0.5");
+			app.Run(OpenLilas);
+			app.Run("look p1", "magnet", "look", "wait 1.6", "look HomeButton", "magnet", "look", "wait 2.5");
+			Assert.Equal(SceneManager.SceneStatus.Menu, App.Status);
+			Assert.Equal(0f, App.Sphere(1).material.GetFloat("_Blend"));
 		}
 	}
 
@@ -159,6 +165,12 @@ public class JobTests
 			Assert.Equal(SceneManager.SceneStatus.Menu, App.Status);
 			Assert.Contains("no-connection message: shown", app.Run("wait 8.5", "screen"));
 			Assert.Contains("no-connection message: hidden", app.Run("wait 1", "screen"));
+			File.Delete(Path.Combine(app.Content, "panos", "p1", "HD", "part3.png"));
+			screen = app.Run("online", "look Thumbnail_La Bastide", "magnet", "look", "wait 4", "screen");
+			Assert.Equal(SceneManager.SceneStatus.Menu, App.Status);
+			Assert.Contains("Sphere1: _Texture1 MenuBackground 2048x1024, _Texture2 none, blend 0\n", screen);
+			Assert.DoesNotContain("hotspot", screen);
+			Assert.Contains("no-connection message: shown", screen);
 		}
 	}
 

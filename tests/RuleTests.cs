@@ -104,12 +104,35 @@ public class RuleTests
 	}
 
 	[Fact]
-	public void WithOneCountryBothSideLabelsNameIt()
+	public void WithOneCountryOfOnePageBothSideLabelsNameItAndPagingKeepsThePage()
 	{
 		using (App app = new App(content => App.Hotels(content, 1)))
 		{
 			string screen = app.Run(Menu, "screen");
 			Assert.Contains("text NextCountryText in FatherCountry: C0\ntext PreviousCountryText in FatherCountry: C0\n", screen);
+			Assert.Contains("thumbnails: Thumbnail_H0_1\n", app.Run("look RightButton", "magnet", "look", "wait 1.5", "screen"));
+			Assert.Contains("thumbnails: Thumbnail_H0_1\n", app.Run("look LeftButton", "magnet", "look", "wait 1.5", "screen"));
+		}
+	}
+
+	[Fact]
+	public void ABlendStoppedMidwayGoesOnFromWhereItStood()
+	{
+		using (App app = new App())
+		{
+			app.Run("wait 0.1");
+			SwitchToNextPano blend = App.Get<SwitchToNextPano>("Spheres");
+			blend.MenuToPano();
+			app.Run("wait 0.3");
+			blend.PanoToMenu();
+			app.Run("wait 1.1");
+			Assert.Equal(0f, blend.value);
+			blend.value = 1f;
+			blend.PanoToMenu();
+			app.Run("wait 0.3");
+			blend.MenuToPano();
+			app.Run("wait 1.1");
+			Assert.Equal(1f, blend.value);
 		}
 	}
 
