@@ -113,7 +113,6 @@ public class PanoramaManager : MonoBehaviour
         mHotelLink = hotelThumbnail.GetComponent<HotelLink>();
 
         DestroyHotspots();
-       mHotspots = null;
         mHotspots = new List<GameObject>();
 
         mCurrentJsonUrl = mHotelLink.hotel.linkedURL;
@@ -166,7 +165,6 @@ public class PanoramaManager : MonoBehaviour
         mCurrentJsonUrl = "/panos/" + mHotspotLink.poi.linkedURL;
 
         DestroyHotspots();
-        mHotspots = null;
        mHotspots = new List<GameObject>();
 
         mPathToCurrentPanoramaJson = mHotelsManager.pathToPanoramaRepository + mCurrentJsonUrl;
@@ -518,7 +516,7 @@ public class PanoramaManager : MonoBehaviour
 
         if (File.Exists(localPanoVersionPath) == false)
         {
-            File.WriteAllText(localPanoVersionPath, String.Empty + panoContainer.version);
+            File.WriteAllText(localPanoVersionPath, panoContainer.version.ToString());
 
             Debug.Log("Creating localPanoVersionPath for PanoId = " + panoContainer.id);
             return true;
@@ -529,7 +527,7 @@ public class PanoramaManager : MonoBehaviour
 
         if (localPanoVersion != panoContainer.version)
         {
-            File.WriteAllText(localPanoVersionPath, String.Empty + panoContainer.version);
+            File.WriteAllText(localPanoVersionPath, panoContainer.version.ToString());
             return true;
         }
 
